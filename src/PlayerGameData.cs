@@ -60,7 +60,7 @@ public class PlayerGameData
 
     public int GetBioPoints()
     {
-        return 99999999;
+        return allStats.Select(x => x.sceneName).Distinct().Sum(x => GetMaxBioPointsForLevel(x));
     }
 
     public int GetMaxBioPointsForLevel(string sceneName)

@@ -30,7 +30,7 @@ public class SaveResumeDialogManager : MonoBehaviour {
         saveRestoreDialog.SetActive(false);
         otherUi.ForEach(x => x.SetActive(true));
         var savedState = AppState.Instance.fastSave;
-        var allLevels = GameObject.Find("/BaseElementsHolder").GetComponent<AllLevelsHolder>();
+        var allLevels = GameObject.Find("/BaseElementsUnitsHolder").GetComponent<AllLevelsHolder>();
         // First throws if no level has the saved scene name.
         AppState.Instance.currentLevel = allLevels.levels.Where(x => x.sceneName == savedState.currentLevel).First();
         AppState.Instance.currentLevelDifficulty = savedState.currentLevelDifficulty;

@@ -26,7 +26,7 @@ public class SurrenderButton : MonoBehaviour {
     /// <summary>
     /// Assumes at least two labels.
     /// </summary>
-    void OnEnabled() {
+    void OnEnable() {
         count = 0;
         lables[0].SetActive(true);
         lables[1].SetActive(false);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tactic a level is played with; only the standard one exists.
+/// </summary>
+public enum LevelMode
+{
+	STANDARD
+}
