@@ -55,11 +55,6 @@ public class FlatNavMeshCreator : MonoBehaviour {
 		childFilter.sharedMesh = m;
 
 		parent.transform.name = childName;
-		// The parent's transform is copied onto vertices already in world space, so any offset,
-		// rotation or scale other than identity is applied a second time.
-		parent.transform.position = transform.position;
-		parent.transform.rotation = transform.rotation;
-		parent.transform.localScale = transform.localScale;
 
 
 	}

@@ -142,8 +142,9 @@ public class SaveManager : MonoBehaviour {
     }
 
     private void RestoreUnits(SavedState state) {
-        // Predefined allies are removed so they are not present alongside the restored units.
-        Destroy(GameObject.Find("/PreDefinedAllies"));
+        // Predefined allies are removed at once, before their spawners' first Update, so they are not
+        // present alongside the restored units.
+        DestroyImmediate(GameObject.Find("/PreDefinedAllies"));
         var unitsHolder = GameObject.Find("/BaseElementsUnitsHolder").GetComponent<AllUnitsHolder>();
         var units = new List<SavedState.SavedUnitState>();
         state.units.ForEach(x => {

@@ -4,8 +4,9 @@ using UnityEngine;
 public enum GPConnectionState { STATE_UNCONFIGURED, STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
 
 public class GooglePlayConnection : Singletone<GooglePlayConnection> {
-	/// <summary>Host call: when true, the next sign-ins are refused by the "player".</summary>
+	/// <summary>Host call: when true, the next sign-ins are refused by the "player" (Host.Reset clears it).</summary>
 	public static bool refuseSignIn;
+	static GooglePlayConnection() { Host.onReset += () => refuseSignIn = false; }
 
 	public int clientsToUse;
 	GPConnectionState connection = GPConnectionState.STATE_UNCONFIGURED;

@@ -210,7 +210,7 @@ public class CurvyRange
     public static CurvyRange Absolute(float from, float to)
     {
         CurvyRange r = new CurvyRange(RangeMode.Absolute, from, to);
-        r.Validate();
+        r.Validate(to);
         return r;
     }
 
