@@ -19,7 +19,9 @@ public static class Program
 		Host.playerPrefsPath = Path.Combine(Path.GetTempPath(), "example-playerprefs.txt");
 		Host.Reset(true);
 		Host.printLog = args.Contains("--log");
-		Random.seed = System.Environment.GetEnvironmentVariable("SEED") != null ? int.Parse(System.Environment.GetEnvironmentVariable("SEED")) : 2015;
+		// The seed (2015, or a number given as an argument) makes a run repeat.
+		int seed;
+		Random.seed = int.TryParse(args.FirstOrDefault(x => x != "--log"), out seed) ? seed : 2015;
 		Scenes.Register();
 
 		var app = Scenes.AppObject();

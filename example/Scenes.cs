@@ -59,7 +59,9 @@ public static class Scenes
 	/// <summary>
 	/// The level: a main base held from the start with two infantry in it, a barracks and a factory that a
 	/// militiaman and a van explore (the factory hides a zombie), a living house and a warehouse left alone, roads
-	/// across the map, and two days of zombies coming from the north-east and the north-west.
+	/// across the map, a civilian caught in the open by the north-east wave point, and two days of zombies coming
+	/// from the north-east and the north-west. Zombies reach 12: a follower aims within 20 of its target and a hive
+	/// unit stops within 20.5 of its place, so a shorter reach would seldom bite.
 	/// </summary>
 	public static void Level()
 	{

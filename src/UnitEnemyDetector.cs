@@ -64,7 +64,8 @@ public class UnitEnemyDetector : MonoBehaviour {
 		// Send info about death
 		seeingEnemies.ForEach(x => x.SendMessage(Consts.BROADCAST_STOPPED_BEING_SPOTTED_BY_ENEMY, gameObject));
 		unitSpottingEnemies.ForEach(x => x.SendMessage(Consts.BROADCAST_ENEMY_KILLED, gameObject));
-		unitAttackingEnemies.ForEach(x => x.SendMessage(Consts.BROADCAST_ENEMY_KILLED, gameObject));
+		// Over a copy: each attacker that drops this unit answers by leaving this list.
+		new List<GameObject>(unitAttackingEnemies).ForEach(x => x.SendMessage(Consts.BROADCAST_ENEMY_KILLED, gameObject));
 	}
 	
 	/// <summary>
