@@ -12,7 +12,7 @@ using Mode = AllySelectionDisplayManager.Mode;
 public static class Parts
 {
 	/// <summary>The sound groups that an own unit's move and attack orders play (Scenes.Level fills them).</summary>
-	public const string ORDER_MOVE_SOUND = "OrderMove", ORDER_ATTACK_SOUND = "OrderAttack";
+	public const string ORDER_MOVE_SOUND = "OrderMove", ORDER_ATTACK_SOUND = "OrderAttack", DEATH_SOUND = "Death";
 
 	/// <summary>A root object of the scene.</summary>
 	public static GameObject Root(string name, Vector3 position = default(Vector3))
@@ -190,6 +190,7 @@ public static class Parts
 		if (enemy)
 		{
 			go.AddComponent<HiveUnit>();
+			sounds.deathGroup = DEATH_SOUND;
 		}
 		else
 		{

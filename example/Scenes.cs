@@ -67,10 +67,10 @@ public static class Scenes
 	{
 		NavMesh.ClearAreas();
 
-		// Units and levels, and the clips of the orders' sound groups
+		// Units and levels, and the clips of the orders' and deaths' sound groups
 		GameObject bullet, claw;
 		var units = UnitsHolder(out bullet, out claw);
-		foreach (var group in new[] { ORDER_MOVE_SOUND, ORDER_ATTACK_SOUND })
+		foreach (var group in new[] { ORDER_MOVE_SOUND, ORDER_ATTACK_SOUND, DEATH_SOUND })
 		{
 			SoundManager.AddToGroup(group, new AudioClip(group, 0.5f));
 		}

@@ -65,6 +65,9 @@ public class BattleTests : GameTest
 		var effects = PoolManager.Pools[Consts.POOL_EFFECTS].transform.Cast<Transform>().ToList();
 		Assert.Contains(effects, x => x.name.StartsWith("Bullet"));
 		Assert.Contains(effects, x => x.name.StartsWith("DieAnimation") && x.gameObject.activeSelf && x.position == zombie.position);
+		Host.Step();
+		Assert.Contains(SoundManager.played, x => x.name == Parts.DEATH_SOUND);
+		Assert.Contains(effects, x => x.name.StartsWith("PlaySource") && x.position == zombie.position);
 		Assert.Empty(Of<UnitEnemyDetector>(van).seeingEnemies);
 		Assert.False(Of<UnitEnemyAttacker>(van).fightingWithTarget);
 		Assert.Equal(0, Errors());
@@ -121,15 +124,16 @@ public class BattleTests : GameTest
 		var health = zombies.Select(x => Of<UnitStats>(x)).ToArray();
 
 		gun.Fire(zombies[0].gameObject, Of<UnitStats>(soldier).generateDamageHolder(), false, true);
-		var shots = new System.Collections.Generic.HashSet<Transform>();
+		// Each arcing shot flies along a spline of its own (a landed bullet may be reused for a later shot)
+		var arcs = new System.Collections.Generic.HashSet<CurvySpline>();
 		float top = 0f;
 		Assert.True(Host.RunUntil(() => {
+			arcs.UnionWith(Object.FindObjectsOfType<CurvySpline>());
 			foreach (var mover in Object.FindObjectsOfType<WeaponMover>())
 			{
-				shots.Add(mover.transform);
 				top = Mathf.Max(top, mover.transform.position.y);
 			}
-			return shots.Count == 5 && !shots.Any(x => x.gameObject.activeSelf);
+			return arcs.Count == 5 && Object.FindObjectsOfType<WeaponMover>().Length == 0;
 		}, 5f));
 		Assert.True(top > 4f);
 		Assert.Empty(Object.FindObjectsOfType<CurvySpline>());
