@@ -21,7 +21,6 @@ public class BillingResult {
 	public GooglePurchaseTemplate purchase;
 	public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null) { this.response = response; this.message = message; this.purchase = purchase; }
 	public bool isSuccess { get { return response == OK; } }
-	public bool isFailure { get { return !isSuccess; } }
 }
 
 public class AndroidInventory {

@@ -18,7 +18,6 @@ public class EventDispatcher : MonoBehaviour {
 
 	public void addEventListener(string eventName, Action handler) { Add(eventName, handler); }
 	public void addEventListener(string eventName, Action<CEvent> handler) { Add(eventName, handler); }
-	public void removeEventListener(string eventName, Action handler) { Remove(eventName, handler); }
 	public void removeEventListener(string eventName, Action<CEvent> handler) { Remove(eventName, handler); }
 
 	void Add(string eventName, Delegate handler) {

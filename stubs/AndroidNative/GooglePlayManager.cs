@@ -32,7 +32,4 @@ public class GooglePlayManager : Singletone<GooglePlayManager> {
 	public void showLeaderBoardsUI() { if (Connected("showLeaderBoardsUI")) Show("leaderboards", scores.OrderBy(s => s.Key).Select(s => s.Key + ": " + s.Value)); }
 
 	void Show(string screen, IEnumerable<string> lines) { openScreen = screen; screenLines = lines.ToList(); }
-
-	/// <summary>Host call: the player closes the shown screen.</summary>
-	public void CloseScreen() { openScreen = null; screenLines.Clear(); }
 }

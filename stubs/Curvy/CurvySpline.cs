@@ -24,8 +24,6 @@ public class CurvySpline : MonoBehaviour {
 		dirty = true;
 	}
 
-	public float Length { get { Refresh(); return distances.Count == 0 ? 0 : distances[distances.Count - 1]; } }
-
 	public void RefreshImmediately() { dirty = true; Refresh(); }
 
 	void Refresh() {

@@ -19,8 +19,6 @@ namespace PathologicalGames {
 		readonly Dictionary<Transform, int> spawned = new Dictionary<Transform, int>(ReferenceEqualityComparer.Instance);
 		int spawnCount;
 
-		public Transform group { get { return transform; } }
-
 		/// <summary>The prefabs this pool knows, by name (added by AddPrefab or by spawning them).</summary>
 		public Dictionary<string, Transform> prefabs { get { return prefabsByName; } }
 
@@ -39,8 +37,6 @@ namespace PathologicalGames {
 			prefabsByName[prefab.name] = prefab;
 			if (!made.ContainsKey(prefab)) made[prefab] = new List<Transform>();
 		}
-
-		public Transform Spawn(Transform prefab) { return Spawn(prefab, prefab.position, prefab.rotation); }
 
 		public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot) { return Spawn(prefabsByName[prefabName], pos, rot); }
 

@@ -12,6 +12,5 @@ namespace UnityEngine {
 				if (this is MonoBehaviour mb && !destroyed) mb.Refresh();
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledValue && !destroyed && owner.activeInHierarchy; } }
 	}
 }

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public float orthographicSize = 5f;
 		/// <summary>Vertical view angle in degrees (perspective).</summary>
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float nearClipPlane = 0.3f;
 
 		public Camera() { all.Add(this); }
 
@@ -22,8 +22,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>Half the view size at depth z in world units.</summary>

@@ -22,9 +22,7 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-		public new Rigidbody rigidbody { get { return attachedRigidbody; } }
-
-		public Bounds bounds { get { Vector3 min, max; Physics.Aabb(shape, out min, out max); return new Bounds((min + max) * 0.5f, max - min); } }
+		public Rigidbody rigidbody { get { return attachedRigidbody; } }
 
 		/// <summary>In the scene, enabled and active in the hierarchy.</summary>
 		internal bool live { get { return this != null && enabled && gameObject.activeInHierarchy && gameObject.isInScene; } }

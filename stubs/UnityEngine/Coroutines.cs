@@ -124,13 +124,6 @@ namespace UnityEngine {
 		internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float rate) {
 			invocations.Add(new Invocation { owner = owner, name = name, due = Time.time + delay, rate = rate });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string name) {
-			foreach (Invocation i in invocations) if (i.owner == owner && (name == null || i.name == name)) i.done = true;
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string name) {
-			foreach (Invocation i in invocations) if (!i.done && i.owner == owner && (name == null || i.name == name)) return true;
-			return false;
-		}
 
 		static void RunInvokes() {
 			int n = invocations.Count;

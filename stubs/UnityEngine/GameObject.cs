@@ -23,9 +23,6 @@ namespace UnityEngine {
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, Host.loading) { }
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asleep) {
 			this.name = name;
 			this.asleep = asleep;
@@ -49,8 +46,6 @@ namespace UnityEngine {
 				return true;
 			}
 		}
-		/// <summary>Unity 4: reads activeInHierarchy, sets like SetActive.</summary>
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value) {
 			if (activeSelfValue == value || destroyed) return;
 			activeSelfValue = value;
@@ -102,36 +97,15 @@ namespace UnityEngine {
 			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type) {
-			foreach (Component c in components) if (c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() { return transformValue.Gather<T>(false, false); }
-		public Component[] GetComponents(Type type) {
-			List<Component> r = new List<Component>();
-			foreach (Component c in components) if (type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
-		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) {
 			T[] r = transformValue.Gather<T>(true, includeInactive);
 			return r.Length > 0 ? r[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return transformValue.Gather<T>(true, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transformValue.Gather<T>(true, includeInactive); }
-		public T GetComponentInParent<T>() {
-			for (Transform t = transformValue; t != null; t = t.parent) {
-				object c = t.gameObject.GetComponent(typeof(T));
-				if (c != null) return (T)c;
-			}
-			return default(T);
-		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -139,21 +113,11 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			Messages.Send(new[] { this }, methodName, value, options);
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
 			List<GameObject> list = new List<GameObject>();
 			transformValue.Collect(list);
 			Messages.Send(list.ToArray(), methodName, parameter, options);
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) {
-			List<GameObject> list = new List<GameObject>();
-			for (Transform t = transformValue; t != null; t = t.parent) list.Add(t.gameObject);
-			Messages.Send(list.ToArray(), methodName, value, options);
 		}
 
 		/// <summary>"/Root/Child" from the scene roots, "A/B" below any object named A, or any object by name; active objects only.</summary>
@@ -168,16 +132,6 @@ namespace UnityEngine {
 				if (t != null && t.gameObject.activeInHierarchy && t.gameObject.isInScene) return t.gameObject;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) {
-			foreach (GameObject go in all) if (go.tagValue == tag && go.activeInHierarchy && go.isInScene) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in all) if (go.tagValue == tag && go.activeInHierarchy && go.isInScene) r.Add(go);
-			return r.ToArray();
 		}
 	}
 }

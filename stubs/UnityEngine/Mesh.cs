@@ -27,8 +27,6 @@ namespace UnityEngine {
 
 		/// <summary>Nothing to reorder here.</summary>
 		public void Optimize() { }
-
-		internal Mesh Copy() { return new Mesh { name = name, verts = verts, tris = tris }; }
 	}
 
 	public struct CombineInstance {
@@ -38,17 +36,7 @@ namespace UnityEngine {
 
 	public class MeshFilter : Component {
 		[SerializeField] Mesh shared;
-		Mesh instance;
 
 		public Mesh sharedMesh { get { return shared; } set { shared = value; } }
-
-		/// <summary>On first read, the shared mesh is replaced by this filter's own copy, as in Unity.</summary>
-		public Mesh mesh {
-			get {
-				if (shared != null && shared != instance) shared = instance = shared.Copy();
-				return shared;
-			}
-			set { shared = value; }
-		}
 	}
 }

@@ -44,16 +44,9 @@ namespace UnityEngine {
 		}
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, routine); }
-		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
 		/// <summary>Calls the method of that name after `time` seconds of game time.</summary>
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Host.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 	}
 
 	/// <summary>Finds and calls message methods by name (public or private, also in base classes); one that returns IEnumerator runs as a coroutine.</summary>

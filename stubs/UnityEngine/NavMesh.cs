@@ -13,8 +13,6 @@ namespace UnityEngine {
 	/// <summary>Ground everywhere is area 0 at height 0; the host places rectangles of other areas (3 Road, 4 Building)
 	/// at their own height, a later one overriding an earlier one where they overlap.</summary>
 	public static class NavMesh {
-		public const int AllAreas = -1;
-
 		struct Area { public float x0, x1, z0, z1, y; public int id; }
 		static readonly List<Area> areas = new List<Area>();
 		internal static readonly List<NavMeshAgent> agents = new List<NavMeshAgent>();

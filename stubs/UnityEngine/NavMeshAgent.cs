@@ -10,8 +10,6 @@ namespace UnityEngine {
 
 		public Vector3 velocity { get; private set; }
 		public bool hasPath { get; private set; }
-		public bool pathPending { get { return false; } }
-		public float remainingDistance { get { return hasPath ? Flat(target - transform.position).magnitude : 0f; } }
 		/// <summary>Enabled, active in the hierarchy and in the scene (the ground is everywhere).</summary>
 		public bool isOnNavMesh { get { return this != null && enabled && gameObject.activeInHierarchy && gameObject.isInScene; } }
 
@@ -31,19 +29,11 @@ namespace UnityEngine {
 			return true;
 		}
 
-		/// <summary>Unity 4: stops and drops the path (SetDestination starts again); with stopUpdates the agent also stays frozen until Resume.</summary>
+		/// <summary>Unity 4: stops and drops the path (SetDestination starts again); with stopUpdates the agent also stays frozen.</summary>
 		public void Stop(bool stopUpdates = false) {
 			hasPath = false;
 			velocity = Vector3.zero;
 			frozen |= stopUpdates;
-		}
-
-		public void Resume() { frozen = false; }
-
-		public bool Warp(Vector3 newPosition) {
-			transform.position = NavMesh.Sample(newPosition, 0f, true).position;
-			Stop();
-			return true;
 		}
 
 		public void SetLayerCost(int layer, float cost) { layerCosts[layer] = cost; }

@@ -55,7 +55,6 @@ namespace UnityEngine {
 			foreach (Object o in Find(typeof(T))) r.Add((T)o);
 			return r.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Find(type)).ToArray(); }
 
 		/// <summary>Game objects and their components in the scene that are active in the hierarchy.</summary>
 		static IEnumerable<Object> Find(Type type) {

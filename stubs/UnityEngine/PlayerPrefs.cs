@@ -24,18 +24,14 @@ namespace UnityEngine {
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { int v; return D.ints.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { float v; return D.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return D.strings.TryGetValue(key, out v) ? v : defaultValue; }
 
 		public static void SetInt(string key, int value) { Remove(key); D.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); D.floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); D.strings[key] = value ?? ""; Save(); }
 
 		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { data = new Data(); Save(); }
 
 		/// <summary>Writes the file (every change is written at once as well).</summary>
 		public static void Save() { File.WriteAllText(Host.playerPrefsPath, JsonSerializer.Serialize(D)); }

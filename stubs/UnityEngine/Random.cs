@@ -34,13 +34,5 @@ namespace UnityEngine {
 				}
 			}
 		}
-		public static Vector3 onUnitSphere {
-			get {
-				while (true) {
-					var v = insideUnitSphere;
-					if (v.sqrMagnitude > 1e-4f) return v.normalized;
-				}
-			}
-		}
 	}
 }

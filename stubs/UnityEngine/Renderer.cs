@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not the real engine): Renderer and MeshRenderer, holding the material (no drawing).
 namespace UnityEngine {
 	public class Renderer : Component {
-		public bool enabled = true;
 		[SerializeField] Material shared;
 		Material instance;
 

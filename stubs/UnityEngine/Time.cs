@@ -16,7 +16,6 @@ namespace UnityEngine {
 			set { scale = value < 0f ? 0f : value; }
 		}
 		public static float fixedDeltaTime = 0.02f;
-		public static float fixedTime { get { return (float)fixedTimeNow; } }
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
 		public static float unscaledTime { get { return (float)unscaled; } }
 		/// <summary>Simulated real time: the sum of Host.frameTime over the frames run.</summary>

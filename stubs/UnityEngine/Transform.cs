@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return parentValue == null ? localPos : parentValue.TransformPoint(localPos); }
@@ -22,7 +21,6 @@ namespace UnityEngine {
 			get { return parentValue == null ? localRot : parentValue.rotation * localRot; }
 			set { localRot = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		/// <summary>World scale as the product of the local scales (rotation skew ignored).</summary>
 		public Vector3 lossyScale { get { return parentValue == null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl); } }
 
@@ -36,7 +34,6 @@ namespace UnityEngine {
 				return parentValue == null ? local : parentValue.localToWorldMatrix * local;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 q = localPos + localRot * Vector3.Scale(localScl, p);
@@ -51,17 +48,11 @@ namespace UnityEngine {
 			return new Vector3(s.x == 0f ? 0f : 1f / s.x, s.y == 0f ? 0f : 1f / s.y, s.z == 0f ? 0f : 1f / s.z);
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
-		/// <summary>Moves along the object's own axes.</summary>
-		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
-		/// <summary>Turns about the object's own axes.</summary>
-		public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
 
 		/// <summary>Setting keeps the world position, rotation and scale (like SetParent(p, true)).</summary>
 		public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
@@ -90,10 +81,6 @@ namespace UnityEngine {
 		public Transform root { get { Transform t = this; while (!(t.parentValue is null)) t = t.parentValue; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public bool IsChildOf(Transform p) {
-			for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
-			return false;
-		}
 
 		/// <summary>A child by name, or by a path "a/b" below this one; inactive children too.</summary>
 		public Transform Find(string name) {
