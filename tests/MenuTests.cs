@@ -62,6 +62,13 @@ public class MenuTests : GameTest
 		Host.Step();
 	}
 
+	/// <summary>The phone's back key, then a frame.</summary>
+	static void Back()
+	{
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+	}
+
 	static void Save(System.Action<PlayerGameData> set)
 	{
 		var data = new PlayerGameData();
@@ -326,8 +333,7 @@ public class MenuTests : GameTest
 		Assert.True(Ui("LanguageDialog").activeSelf);
 		Assert.False(Ui("Main").activeSelf);
 		Assert.False(Ui("LanguageDialog/Back").activeSelf);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Back();
 		Assert.True(Ui("LanguageDialog").activeSelf);
 		Assert.False(Host.quitRequested);
 
@@ -354,8 +360,7 @@ public class MenuTests : GameTest
 		Click("Main/Language");
 		Assert.True(Ui("LanguageDialog").activeSelf);
 		Assert.False(Ui("Main").activeSelf);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Back();
 		Assert.False(Ui("LanguageDialog").activeSelf);
 		Assert.True(Ui("Main").activeSelf);
 		Assert.Equal("English", Localization.language);
@@ -379,16 +384,13 @@ public class MenuTests : GameTest
 		Click("Setup/Squad/Hint");
 		Assert.False(Ui("Setup/Squad/Hint").activeSelf);
 
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Back();
 		Assert.True(Ui("Levels").activeSelf);
 		Assert.False(Ui("Setup").activeSelf);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Back();
 		Assert.True(Ui("Main").activeSelf);
 		Assert.False(Host.quitRequested);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Back();
 		Assert.True(Host.quitRequested);
 	}
 
