@@ -72,7 +72,7 @@ public class BuildingInfoDisplayer : MonoBehaviour {
 	}
 	
 	// Событие изучения объекта
-	void OnExplored() {
+	public void OnExplored() {
 		unexploredSelection.SetActive(false);
 		exploredSelection.SetActive(true);
 		

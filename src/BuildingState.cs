@@ -213,6 +213,10 @@ public class BuildingState : MonoBehaviour
             stateExploring = false;
             applyStatesToInsideUnits();
             updateBuildingSpecialExplored();
+            if (selected)
+            {
+                GetComponent<BuildingInfoDisplayer>().OnExplored();
+            }
             buildingSpecialType.OnBeginHoldingByAlly();
             AppState.Instance.levelStatistics.buildingsExplored++;
         }

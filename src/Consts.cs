@@ -213,7 +213,7 @@ public class Consts
 	public static readonly int ENEMY_AUTOMATIC_SEARCHING_EVERY_NTH_FRAME = 30;
 
 	/// <summary>
-	/// Rank added per wave for each difficulty; the infinite mode reuses the master rate.
+	/// Waves per added rank for each difficulty; the infinite mode reuses the master rate.
 	/// </summary>
 	public static readonly float SPAWNER_RANK_PER_WAVE_CASUAL = 2f;
 	public static readonly float SPAWNER_RANK_PER_WAVE_MASTER = 1.6f;

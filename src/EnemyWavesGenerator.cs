@@ -53,7 +53,7 @@ public class EnemyWavesGenerator : MonoBehaviour
 
 	public void LaunchWaveImmediatly()
 	{
-		if (!waitingWaveTimeout)
+		if (!infinite && currentWave >= maxWaves)
 		{
 			return;
 		}
@@ -80,23 +80,23 @@ public class EnemyWavesGenerator : MonoBehaviour
 
 	private int GetWaveRank()
 	{
-		float perWave;
+		float wavesPerRank;
 		switch (AppState.Instance.currentLevelDifficulty)
 		{
 			case LevelDifficulty.CASUAL:
-				perWave = Consts.SPAWNER_RANK_PER_WAVE_CASUAL;
+				wavesPerRank = Consts.SPAWNER_RANK_PER_WAVE_CASUAL;
 				break;
 			case LevelDifficulty.NORMAL:
-				perWave = Consts.SPAWNER_RANK_PER_WAVE_MASTER;
+				wavesPerRank = Consts.SPAWNER_RANK_PER_WAVE_MASTER;
 				break;
 			case LevelDifficulty.HARDCORE:
-				perWave = Consts.SPAWNER_RANK_PER_WAVE_HARD;
+				wavesPerRank = Consts.SPAWNER_RANK_PER_WAVE_HARD;
 				break;
 			default:
-				perWave = Consts.SPAWNER_RANK_PER_WAVE_INFINITE;
+				wavesPerRank = Consts.SPAWNER_RANK_PER_WAVE_INFINITE;
 				break;
 		}
-		return Mathf.FloorToInt(perWave * (currentWave - 1));
+		return Mathf.FloorToInt((currentWave - 1) / wavesPerRank);
 	}
 
 	/// <summary>

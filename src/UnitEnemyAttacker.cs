@@ -57,6 +57,7 @@ public class UnitEnemyAttacker : MonoBehaviour
         // Pooled targets are deactivated rather than destroyed, so an inactive target is dropped.
         if (this.target != null && !this.target.activeSelf)
         {
+            this.unitMover.OnEnemyKilled(this.target);
             DropTarget();
         }
 

@@ -30,13 +30,12 @@ public class WinLostScript : MonoBehaviour {
 		} else
 		{
 			AppState.Instance.OnNewLevelStart();
-		}
-		
-		// Runs after any save restore, so the bonus is added on top of the restored materials
-		// rather than being overwritten by them.
-		if (AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_GOOD_START))
-		{
-			resourcesManager.materials += Consts.POWER_UP_GOOD_START_MINERALS;
+			
+			// A new start only: a restored save already holds the bonus in its materials.
+			if (AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_GOOD_START))
+			{
+				resourcesManager.materials += Consts.POWER_UP_GOOD_START_MINERALS;
+			}
 		}
 	}
 	

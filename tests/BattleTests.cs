@@ -201,11 +201,22 @@ public class BattleTests : GameTest
 		Assert.True(Host.RunUntil(() => barracks.stateExploring, 2f));
 		Assert.Contains(militia.gameObject, barracks.unitsInsideBuilding);
 		var popup = Object.FindObjectsOfType<UIFollowTarget>().Single(x => x.target == barracks.transform && x.name.StartsWith("ActionProgress"));
+		// selected while it is explored, its panel turns from the unexplored to the explored one
+		var selector = Find<UnitSelector>(Consts.NAME_UI_HOLDER);
+		var ui = GameObject.Find(Consts.NAME_UI_HOLDER + "/UIHolder").transform;
+		GameObject unexploredPanel = ui.Find(Consts.NAME_BUILDING_UNEXPLORED_SELECTION_UI_HOLDER).gameObject, exploredPanel = ui.Find(Consts.NAME_BUILDING_EXPLORED_SELECTION_UI_HOLDER).gameObject;
+		selector.SelectGameObject(barracks.gameObject);
+		Assert.True(unexploredPanel.activeSelf);
 		float people = resources.people, materials = resources.materials;
 		Host.RunFor(1f);
 		Assert.InRange(popup.GetComponentInChildren<UISlider>().value, 0.05f, 0.5f);
 
 		Assert.True(Host.RunUntil(() => barracks.explored, 10f));
+		Assert.False(unexploredPanel.activeSelf);
+		Assert.True(exploredPanel.activeSelf);
+		Assert.Equal("Barracks", exploredPanel.transform.Find("ObjectName").GetComponent<UILabel>().text);
+		selector.OnDeselectCurrent();
+		Assert.False(unexploredPanel.activeSelf || exploredPanel.activeSelf);
 		Host.Step();
 		Assert.True(popup == null);
 		Assert.Same(Find<BuildingMaterialHolder>(Consts.NAME_MATERIAL_HOLDER).exploredAllied, barracks.renderer.sharedMaterial);
@@ -290,7 +301,7 @@ public class BattleTests : GameTest
 		Assert.True(Host.RunUntil(() => waves.currentWave == 2, 20f));
 		Assert.InRange(Time.time - launched, 119f, 121f);
 		Assert.Equal(2, stats.daysPassed);
-		Assert.Equal(1, waves.GetComponentsInChildren<WavePointManager>().Single(x => x.name.StartsWith("WavePointNorthWest")).rank);
+		Assert.Equal(0, waves.GetComponentsInChildren<WavePointManager>().Single(x => x.name.StartsWith("WavePointNorthWest")).rank);
 	}
 
 	[Fact]
@@ -339,21 +350,22 @@ public class BattleTests : GameTest
 		Click("NextDay");
 		Click("NextDay");
 		Host.Step();
-		Assert.Equal(new[] { "WavePointNorthEast(Clone)0", "WavePointNorthWest(Clone)1", "WavePointNorthEast(Clone)3" },
+		Assert.Equal(new[] { "WavePointNorthEast(Clone)0", "WavePointNorthWest(Clone)0", "WavePointNorthEast(Clone)1" },
 			waves.GetComponentsInChildren<WavePointManager>().Select(x => x.name + x.rank));
 
-		var stats = LoadLevel(LevelDifficulty.NORMAL).levelStatistics;
+		// Hardcore ranks up every wave; a second click in the frame that launched the last wave brings none
+		var stats = LoadLevel(LevelDifficulty.HARDCORE).levelStatistics;
 		waves = Find<EnemyWavesGenerator>(Consts.NAME_SPWANER);
 		Click("NextDay");
 		Host.Step();
 		Click("TutorialText/Continue");
 		Click("NextDay");
-		Host.Step();
 		int score = stats.earnedScore;
 		Click("NextDay");
 		Host.Step();
 		Assert.Equal(2, waves.currentWave);
 		Assert.Equal(score, stats.earnedScore);
-		Assert.Equal(2, waves.GetComponentsInChildren<WavePointManager>().Length);
+		Assert.Equal(new[] { "WavePointNorthEast(Clone)0", "WavePointNorthWest(Clone)1" },
+			waves.GetComponentsInChildren<WavePointManager>().Select(x => x.name + x.rank));
 	}
 }

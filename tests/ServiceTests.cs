@@ -186,9 +186,10 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void ResumingTheFastSaveLoadsItsLevelWithItsDifficultyAndBoosters()
 	{
+		Scenes.AppObject().appliedBoosters.Add(Consts.POWER_UP_GOOD_START);
 		var app = LoadLevel(LevelDifficulty.HARDCORE);
-		app.appliedBoosters.Add(Consts.POWER_UP_GOOD_START);
-		Find<ResourcesManager>("/Game").materials = 777f;
+		var materials = Find<ResourcesManager>("/Game").materials;
+		Assert.True(materials >= Consts.POWER_UP_GOOD_START_MINERALS);
 		Find<SaveManager>("/Game").DoSave();
 		Restart();
 		app = Menu();
@@ -203,7 +204,7 @@ public class ServiceTests : GameTest
 		Assert.Equal(new[] { Consts.POWER_UP_GOOD_START }, app.appliedBoosters);
 		Host.Step(2);
 		Assert.Equal(Scenes.LEVEL, Application.loadedLevelName);
-		Assert.Equal(777f + Consts.POWER_UP_GOOD_START_MINERALS, Find<ResourcesManager>("/Game").materials);
+		Assert.Equal(materials, Find<ResourcesManager>("/Game").materials);
 	}
 
 	[Fact]

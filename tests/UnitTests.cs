@@ -173,6 +173,15 @@ public class UnitTests : GameTest
 		Assert.True(Host.RunUntil(() => !zombie.gameObject.activeSelf, 30f));
 		Assert.True(Flat(unit.transform.position, start) > 10f);
 		Assert.True(Flat(unit.transform.position, zombie.transform.position) < unit.getDistance());
+
+		// sent onto another zombie that something else kills first, it stops following it
+		Tap(unit.transform.position);
+		var other = Zombie(new Vector3(170f, 2f, 100f));
+		Tap(other.transform.position);
+		Assert.Same(other.gameObject, mover.followedTarget);
+		other.SendMessage("DoShildlessDamage", 1000f);
+		Host.Step();
+		Assert.Equal(UnitMover.State.IDLE, mover.state);
 	}
 
 	[Fact]
@@ -313,6 +322,7 @@ public class UnitTests : GameTest
 		Assert.Equal(UnitMover.State.MOVING, unit.GetComponent<UnitMover>().state);
 		Assert.Equal(Color.grey, Find<UI2DSprite>(INFO + "Scout").color);
 		Assert.True(Host.RunUntil(() => warehouse.explored, 20f));
+		Assert.False(Shown(UI + "SelectedExploredBuildingInfo/ObjectName"));
 		// from the warehouse no other building is in reach
 		Assert.True(Host.RunUntil(() => unit.GetComponent<UnitAutomaticScouting>() == null, 10f));
 		Host.Step();
