@@ -18,7 +18,10 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Host.RegisterScene(LEVEL, Level);
+		foreach (var level in Levels())
+		{
+			Host.RegisterScene(level.sceneName, Level);
+		}
 		Host.RegisterScene(RESULTS, Results);
 	}
 
@@ -239,6 +242,8 @@ public static class Scenes
 		popups.productionInfantryUi = ProductionList(ui, "ProductionInfantry");
 		popups.productionVehicleUi = ProductionList(ui, "ProductionVehicle");
 		Fill(popups);
+		// the base is held from the start, so its fast-selection slot is filled before its icon is made
+		mainBase.GetComponent<BuildingSpecialType>().currentIcon = popups.buildingMainBase;
 
 		// Pools: units and enemies under /Game/Pool, effects and particles at the root
 		var pool = Child(game.transform, "Pool").transform;

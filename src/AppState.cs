@@ -30,6 +30,12 @@ public class AppState : Singleton<AppState>
 		if (PlayerPrefs.HasKey(PlayerGameData.FILE_CONTAINER))
 		{
 			settings.DoLoad();
+			SoundManager.SetVolumeMusic(settings.volume);
+			SoundManager.SetVolumeSFX(settings.volumeSfx);
+			if (settings.mute != SoundManager.IsMuted())
+			{
+				SoundManager.Mute();
+			}
 		}
 		if (PlayerPrefs.HasKey(SavedState.FILE_CONTAINER))
 		{

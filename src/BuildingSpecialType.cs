@@ -90,12 +90,6 @@ public class BuildingSpecialType : MonoBehaviour
             default:
                 throw new ArgumentOutOfRangeException();
         }
-        // An always-captured building joined the fast-selection list in its BuildingState's Start,
-        // before its icon existed; its slot is filled again with the icon.
-        if (fastSelectionPopulator.buildingsHolded.Contains(gameObject))
-        {
-            fastSelectionPopulator.Populate();
-        }
         StartGaining();
     }
 

@@ -161,6 +161,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ChosenLevelAndDifficultyStartTheLevelAndTheResultsLeadBackToTheMenu()
 	{
+		Save(d => d.allStats.Add(Stars(Scenes.LEVEL, 3)));
 		var app = ToSetup();
 		Click("Setup/Difficulty/HARDCORE");
 		Assert.Equal(LevelDifficulty.HARDCORE, app.currentLevelDifficulty);
@@ -178,6 +179,14 @@ public class MenuTests : GameTest
 		Assert.Equal(MenuScenes.MENU, Application.loadedLevelName);
 		Assert.True(Ui("Main").activeSelf);
 		Assert.Same(app, AppState.Instance);
+
+		// The second level, unlocked, starts the same way
+		Click("Main/Play");
+		Click(Entry(OUTSKIRTS).gameObject);
+		Click("Setup/Play");
+		Host.Step();
+		Assert.Equal(OUTSKIRTS, Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("/Level/MainBase"));
 	}
 
 	[Fact]

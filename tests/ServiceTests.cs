@@ -181,6 +181,15 @@ public class ServiceTests : GameTest
 		Assert.False(SoundManager.IsMuted() || app.settings.mute);
 		Assert.Null(GameObject.Find(UI + "Settings/Mute/MutedIcon"));
 		Assert.True(music.GetComponent<UIButton>().isEnabled);
+
+		// the applied volumes and mute hold after a restart, before any screen opens, and the settings keep the mute
+		Restart();
+		app = Menu();
+		Assert.Equal(new[] { 0.8f, 0.1f }, new[] { SoundManager.volumeMusic, SoundManager.volumeSFX });
+		Assert.True(SoundManager.IsMuted());
+		Click(UI + "Main/Settings");
+		Host.Step();
+		Assert.True(app.settings.mute);
 	}
 
 	[Fact]
@@ -288,7 +297,11 @@ public class ServiceTests : GameTest
 		Assert.Equal(new[] { "Victory", "Canyon", "Score: 10000", "Dead: 3 / Saved: " + stats.peopleSaved, "Enemies killed: 12", "Survived 2 days", "86" },
 			new[] { r.levelStatus, r.levelName, r.levelScore, r.levelSaved, r.levelKilled, r.levelTime, r.leveResearchPointsGained }.Select(x => x.text));
 		Assert.Equal(r.winBackground, r.background.sprite2D);
-		Assert.Equal(4086, Load().points);
+		Assert.Equal(3, stats.starsEarned);
+		var saved = Load();
+		Assert.Equal(4086, saved.points);
+		Assert.Equal(Scenes.LEVEL, saved.allStats.Single().sceneName);
+		Assert.Equal(3, saved.GetBioPoints());
 	}
 
 	[Fact]
