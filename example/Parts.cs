@@ -209,8 +209,8 @@ public static class Parts
 
 	/// <summary>
 	/// A square building under /Level: its trigger that units walk into (tagged as a building), the selection
-	/// collider, the renderer that shows its state, its Building navigation area, and its state, special type and
-	/// info; set gives the values a level designer would.
+	/// collider, the renderer that shows its state, its Building navigation area, its state, special type and
+	/// info, and its title button (a label with its name) that selects it; set gives the values a level designer would.
 	/// </summary>
 	public static GameObject Building(Transform level, string name, Vector3 position, float width, BuildingSpecialType.Type type,
 		System.Action<BuildingState, BuildingSpecialType> set)
@@ -227,6 +227,7 @@ public static class Parts
 		var special = go.AddComponent<BuildingSpecialType>();
 		special.type = type;
 		go.AddComponent<BuildingInfoDisplayer>();
+		Widget<UIButton>(go.transform, "Title", name).gameObject.AddComponent<BuildingTitleSelector>().target = go;
 		set(state, special);
 		NavMesh.AddArea(position, size, Consts.NAV_MESH_BUILDING_LAYER_ID);
 		return go;

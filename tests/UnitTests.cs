@@ -129,6 +129,16 @@ public class UnitTests : GameTest
 		Assert.Equal("+60", Text(UI + "SelectedExploredBuildingInfo/ResourceLabelIncome"));
 		Assert.True(Click(UI + "Deselect"));
 		Assert.False(Shown(UI + "SelectedExploredBuildingInfo/ObjectName"));
+
+		// a building's title selects it when nothing is selected, and leaves a selected unit selected
+		Assert.True(Click("/Level/House/Title"));
+		Assert.Same(GameObject.Find("/Level/House"), Selector().selectedObject);
+		Assert.Equal("Living house", Text(UNEXPLORED + "ObjectName"));
+		Assert.True(Click(UI + "Deselect"));
+		Tap(van.transform.position);
+		Assert.True(Click("/Level/Barracks/Title"));
+		Assert.Same(van.gameObject, Selector().selectedObject);
+		Assert.False(Shown(UNEXPLORED + "ObjectName"));
 	}
 
 	[Fact]
