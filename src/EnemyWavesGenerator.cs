@@ -39,7 +39,7 @@ public class EnemyWavesGenerator : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		waitingWaveTimeout = infinite || currentWave < maxWaves;
+		waitingWaveTimeout = WaveRemains();
 		if (!waitingWaveTimeout)
 		{
 			return;
@@ -53,13 +53,19 @@ public class EnemyWavesGenerator : MonoBehaviour
 
 	public void LaunchWaveImmediatly()
 	{
-		if (!infinite && currentWave >= maxWaves)
+		if (!WaveRemains())
 		{
 			return;
 		}
 		AppState.Instance.levelStatistics.earnedScore +=
 			Mathf.FloorToInt(BuildingSpecialType.DAY_LIMIT_TIME - waited) * Consts.WAVE_PER_SECOND_SCORE;
 		LaunchWave();
+	}
+
+	/// <summary>Whether another wave is still to come: always in the infinite mode.</summary>
+	private bool WaveRemains()
+	{
+		return infinite || currentWave < maxWaves;
 	}
 
 	private void LaunchWave()
