@@ -29,8 +29,7 @@ public class HealElementResourceBlocker : MonoBehaviour
         value.text=""+Mathf.CeilToInt(mins);
         
         if(stats.getHealthPercent()<1f){
-   // Strictly greater than, so having exactly the cost still disables the button.
-   bool isEnabled = resourcesManager.materials>mins;
+   bool isEnabled = resourcesManager.materials>=mins;
             button.isEnabled=isEnabled;
         }else{
             button.isEnabled=false;

@@ -20,6 +20,7 @@ public class LevelStatisticsListPopulator : MonoBehaviour {
 		if(!AppState.Instance.settings.allStats.Any()){
 			noStatsLabel.SetActive(true);
 		}else{
+			noStatsLabel.SetActive(false);
 			items.ForEach(x=>{
 				x.SetActive(false);
 				// Deactivated first so destroyed items do not take part in this frame's

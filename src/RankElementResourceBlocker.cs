@@ -33,8 +33,7 @@ public class RankElementResourceBlocker : MonoBehaviour
         
         if(stats.rank<Consts.MAX_RANK){
             var mins = CalculateMinerals();
-            // Strictly greater, so exactly enough materials still disables promotion.
-            bool isEnabled = resourcesManager.materials>mins;
+            bool isEnabled = resourcesManager.materials>=mins;
             button.isEnabled=isEnabled;
             value.text=""+Mathf.CeilToInt(mins);
             

@@ -61,10 +61,11 @@ public class UnitBuildingInteractor : MonoBehaviour {
 	void OnTriggerExit(Collider other)
 	{
 		// Only the tracked building's exit counts; overlapping triggers of other buildings are
-		// ignored.
+		// ignored, and a unit that never walked inside reports no leave.
 		if (other.gameObject.tag == Consts.TAG_STATIC_BUILDING && this.closestBuilding == other.gameObject)
 		{
-			this.LeaveClosestBuilding();
+			if (this.insideBuilding)
+				this.LeaveClosestBuilding();
 			this.closestBuilding = null;
 		}
 	}

@@ -161,14 +161,14 @@ public class UnitEnemyAttacker : MonoBehaviour
                 .FirstOrDefault();
         }
         // Visible enemies are searched only if no current target exists; an attacker found above
-        // can be replaced here.
+        // is replaced here only by a visible enemy that qualifies.
         if (this.target == null && this.unitEnemyDetector.seeingEnemies.Count() > 0)
         {
             target = this.unitEnemyDetector.seeingEnemies
                 .Cast<UnityEngine.GameObject>()
                 .Where((x) => (this.CanHit(x) || this.raging) && !(this.raging && x.GetComponent<UnitEnemyDetector>().unitSpottingEnemies.Count((enemy) => enemy.GetComponent<UnitEnemyAttacker>().target == x) >= Consts.MAX_ENEMIES_PER_UNIT))
                 .OrderBy((x) => this.GetDistance(x))
-                .FirstOrDefault();
+                .FirstOrDefault() ?? target;
         }
         return target;
     }
@@ -188,8 +188,8 @@ public class UnitEnemyAttacker : MonoBehaviour
 		if (this.target.activeSelf)
 		{
 			this.target.SendMessage(Consts.BROADCAST_SPOTTED_BEING_ATTACKED_BY_ENEMY, this.gameObject);
-			this.fightingWithTarget = false;
 		}
+		this.fightingWithTarget = false;
 	}
 
 	private void OnEnemyKilled(GameObject enemy)

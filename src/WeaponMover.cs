@@ -108,8 +108,9 @@ public class WeaponMover : MonoBehaviour
 	{
 		float distance = Vector3.Distance(GetTargetPosition(), transform.position);
 		float travelDistance = speed * Time.deltaTime;
-		// If this frame's step would pass the target, the projectile snaps onto it and hits.
-		if (travelDistance > distance) {
+		// If this frame's step would pass the target, or an arc has reached its end, the projectile
+		// snaps onto the target and hits.
+		if (travelDistance > distance || curve != null && curve.DistanceToTF(currentParabolicDistance) >= 1f) {
 			transform.position = GetTargetPosition();
 			OnHit();
 		}
@@ -196,8 +197,6 @@ public class WeaponMover : MonoBehaviour
 				hittedObject.SendMessage(Consts.BROADCAST_DO_DAMAGE, damageHolder, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-
-		PlayHitSound(transform.position);
 	}
 
 	private void PlayFireSound(Vector3 cooridnates)

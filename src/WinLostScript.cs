@@ -40,8 +40,8 @@ public class WinLostScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Polls every 5 seconds instead of every frame. A win therefore shows up to 5 seconds late,
-	/// and it can fire again on a later pass while the results wait is still running.
+	/// Polls every 5 seconds instead of every frame, so a win shows up to 5 seconds late. The check
+	/// ends once the level is won or lost.
 	/// </summary>
 	private IEnumerator WinCheck() {
 		while(true) {
@@ -50,6 +50,7 @@ public class WinLostScript : MonoBehaviour {
 			   wavesGenerator.waitingWaveTimeout == false &&
 			   wavesGenerator.currentWaveUnits == 0) {
 				DoWin();
+				yield break;
 			}
 			yield return new WaitForSeconds(5f); 
 		}
@@ -59,6 +60,7 @@ public class WinLostScript : MonoBehaviour {
 		// A loss is ignored once a win has been recorded, so a late defeat cannot overturn a
 		// finished victory.
 		if (!AppState.Instance.levelStatistics.matchWon) {
+			StopCoroutine("WinCheck");
 			labelsHolder.SetActive(true);
 			lostLabel.SetActive(true);
 			uiHolder.SetActive(false);

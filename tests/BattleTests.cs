@@ -150,6 +150,13 @@ public class BattleTests : GameTest
 		Assert.False(zombies[0].gameObject.activeSelf);
 		Assert.Equal(40f - 21.6f, health[1].health, 3);
 		Assert.Equal(40f, health[2].health, 3);
+
+		// an arcing shot at a zombie that steps aside still lands on it
+		Of<UnitStats>(soldier).weapon.splash = false;
+		gun.Fire(zombies[2].gameObject, Of<UnitStats>(soldier).generateDamageHolder(), false, true);
+		zombies[2].position += 10f * Vector3.right;
+		Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<WeaponMover>().Length == 0, 5f));
+		Assert.Equal(40f - 21.6f, health[2].health, 3);
 	}
 
 	[Fact]

@@ -278,6 +278,9 @@ public class LevelTests : GameTest
 		}
 		Waves.currentWaveUnits = 0;
 		Assert.True(Host.RunUntil(() => WinLost.winLabel.activeSelf, 2f));
+		// the win is taken once, however often the check passes in the results wait
+		Host.RunFor(3f);
+		Assert.Single(WinLost.GetComponentsInChildren<RealTimeWaiterComponent>());
 	}
 
 	[Fact]
@@ -294,9 +297,12 @@ public class LevelTests : GameTest
 		Assert.Equal(new[] { true, false }, Active(labels));
 		Assert.False(WinLost.lostLabel.activeSelf);
 
+		Click("Speed");
 		Click("Menu/Surrender");
 		Click("Menu/Surrender");
 		Assert.True(WinLost.lostLabel.activeSelf);
+		// the last wave cleared in the results wait does not overturn the loss
+		Waves.currentWave = Waves.maxWaves;
 		RunToResults();
 		Assert.Equal("Defeat", Object.FindObjectOfType<ResultScreenPopulator>().levelStatus.text);
 	}

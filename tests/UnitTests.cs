@@ -192,6 +192,14 @@ public class UnitTests : GameTest
 		other.SendMessage("DoShildlessDamage", 1000f);
 		Host.Step();
 		Assert.Equal(UnitMover.State.IDLE, mover.state);
+
+		// one it fights that goes back to its pool leaves it out of combat
+		var attacker = unit.GetComponent<UnitEnemyAttacker>();
+		var near = Zombie(unit.transform.position + new Vector3(8f, 2f, 0f));
+		Assert.True(Host.RunUntil(() => attacker.fightingWithTarget, 5f));
+		PoolManager.Pools[Consts.POOL_ENEMIES].Despawn(near.transform);
+		Host.Step();
+		Assert.False(attacker.fightingWithTarget);
 	}
 
 	[Fact]
@@ -237,8 +245,8 @@ public class UnitTests : GameTest
 		Assert.Equal("500", Text(INFO + "UpgradeButton/Label"));
 		Assert.Same(Find<RankElementResourceBlocker>(INFO + "UpgradeButton").rank2, Find<UI2DSprite>(INFO + "RankIcon").sprite2D);
 
-		// exactly the cost is not enough
-		resources.materials = 500f;
+		// one short of the cost is not enough
+		resources.materials = 499f;
 		Host.Step();
 		Assert.False(Click(INFO + "UpgradeButton"));
 		Assert.Equal(1, unit.rank);
@@ -279,7 +287,7 @@ public class UnitTests : GameTest
 		unit.health = 119f;
 		Host.Step();
 		Assert.Equal("144", Text(INFO + "HealButton/Label"));
-		resources.materials = 144f;
+		resources.materials = 143f;
 		Host.Step();
 		Assert.False(Click(INFO + "HealButton"));
 	}
