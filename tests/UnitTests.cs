@@ -60,7 +60,6 @@ public class UnitTests : GameTest
 
 	static float Flat(Vector3 a, Vector3 b) { return Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z)); }
 
-	// L1
 	[Fact]
 	public void TappingAnOwnUnitSelectsItAndShowsItsPanel()
 	{
@@ -151,7 +150,6 @@ public class UnitTests : GameTest
 		AssertNothingSelected();
 	}
 
-	// L2
 	[Fact]
 	public void TappingARoadSendsTheSelectedUnitThere()
 	{
@@ -228,7 +226,6 @@ public class UnitTests : GameTest
 		Assert.Equal(UnitMover.State.IDLE, unit.GetComponent<UnitMover>().state);
 	}
 
-	// L8
 	[Fact]
 	public void TheUpgradeButtonChargesTheNextRanksCostUpToTheTopRank()
 	{
@@ -323,7 +320,6 @@ public class UnitTests : GameTest
 		Assert.Equal("96/96", second.health.text);
 	}
 
-	// L9
 	[Fact]
 	public void TheScoutButtonSendsTheUnitToTheNearestUnexploredBuildingUntilNoneIsLeft()
 	{
