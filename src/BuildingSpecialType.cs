@@ -440,10 +440,10 @@ public class BuildingSpecialType : MonoBehaviour
             FindPositionAround(20.0f) + 2 * Vector3.up, Quaternion.identity);
         if (AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
         {
-            UnitStats units = (t.GetComponent<UnitStats>());
-            if (units.affectedByBoosts && AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
+            UnitStats stats = t.GetComponent<UnitStats>();
+            if (stats.affectedByBoosts && AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
             {
-                units.rank = Consts.POWER_UP_RANK_BEGIN;
+                stats.rank = Consts.POWER_UP_RANK_BEGIN;
             }
         }   
         // The cost is taken after spawning, with no check here that enough materials remain.
@@ -461,10 +461,10 @@ public class BuildingSpecialType : MonoBehaviour
             FindPositionAround(20.0f) + 5 * Vector3.up, Quaternion.identity);
         if (AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
         {
-            UnitStats units = (t.GetComponent<UnitStats>());
-            if (units.affectedByBoosts && AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
+            UnitStats stats = t.GetComponent<UnitStats>();
+            if (stats.affectedByBoosts && AppState.Instance.appliedBoosters.Contains(Consts.POWER_UP_RANK))
             {
-                units.rank = Consts.POWER_UP_RANK_BEGIN;
+                stats.rank = Consts.POWER_UP_RANK_BEGIN;
             }
         }    
         resourcesManager.materials -= t.GetComponent<UnitStats>().mineralsConsumed;

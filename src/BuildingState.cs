@@ -134,14 +134,14 @@ public class BuildingState : MonoBehaviour
     {
         // Records whether anyone was inside before removal. Without it, a stray exit on an empty
         // building would fire OnFinishHoldingByAlly.
-        var unpop = unitsInsideBuilding.Count > 0;
+        var wasOccupied = unitsInsideBuilding.Count > 0;
         // Bonuses are cleared before removal. applyStatesToInsideUnits then re-spreads armor
         // across the smaller group.
         removeStatesFromLeavingUnit(unit);
         unitsInsideBuilding.Remove(unit);
         updateBuildingSpecialUnits();
         updateHive();
-        if (unpop && explored && unitsInsideBuilding.Count == 0 && !alwaysCaptured)
+        if (wasOccupied && explored && unitsInsideBuilding.Count == 0 && !alwaysCaptured)
         {
             buildingSpecialType.OnFinishHoldingByAlly();
         }

@@ -12,13 +12,13 @@ public class RateDialogShower : MonoBehaviour {
         // The flag is set before the popup opens, so closing the app mid-dialog still counts as
         // shown.
         if (PlayerPrefs.GetInt(DIALOG_SHOWN_KEY, 0) == 0) {
-            var level1 = AppState.Instance.currentLevel.name != "The Demo Fight";
-            var match2 = AppState.Instance.settings.allStats.Count >= 4;
-            var win3 = AppState.Instance.settings.allStats.Where(x => x.matchWon).Count() >= 2;
+            var notDemoLevel = AppState.Instance.currentLevel.name != "The Demo Fight";
+            var enoughMatches = AppState.Instance.settings.allStats.Count >= 4;
+            var enoughWins = AppState.Instance.settings.allStats.Where(x => x.matchWon).Count() >= 2;
 
             // All three must hold: not the named demo level, at least four recorded matches, at
             // least two of them won.
-            if (level1 && match2 && win3) {
+            if (notDemoLevel && enoughMatches && enoughWins) {
                 ShowDialog();
             }
         }

@@ -68,15 +68,15 @@ public class UnitAutomaticScouting : MonoBehaviour
 
 	private void FindClosestBuilding()
 	{
-		var array = Physics.OverlapSphere(this.transform.position, SEARCH_RADIUS, Consts.ENV_SELECTION_BUILDING_LAYER_MASK);
-		if (array != null && array.Count() > 0)
+		var colliders = Physics.OverlapSphere(this.transform.position, SEARCH_RADIUS, Consts.ENV_SELECTION_BUILDING_LAYER_MASK);
+		if (colliders != null && colliders.Count() > 0)
 		{
-			var closestCollider = array
+			var closestCollider = colliders
 				.Where((x) => {
 					// Assumes each building selection collider's parent holds the BuildingState.
-					var type = x.gameObject.transform.parent.gameObject.GetComponent<BuildingState>();
+					var buildingState = x.gameObject.transform.parent.gameObject.GetComponent<BuildingState>();
 					// Buildings already being explored or holding enemies are skipped.
-					return !type.explored && !type.stateExploring && type.enemyCount == 0;
+					return !buildingState.explored && !buildingState.stateExploring && buildingState.enemyCount == 0;
 				})
 				.OrderBy((x) => Vector3.Distance(x.transform.position, this.transform.position))
 				.FirstOrDefault();

@@ -245,14 +245,14 @@ public class UnitEnemyAttacker : MonoBehaviour
         }
 	}
 
-	private float GetDistance(GameObject obj1)
+	private float GetDistance(GameObject other)
 	{
-		return Vector3.Distance(obj1.transform.position, this.transform.position);
+		return Vector3.Distance(other.transform.position, this.transform.position);
 	}
 
-	private bool CanHit(GameObject obj1)
+	private bool CanHit(GameObject other)
 	{
-		return this.GetDistance(obj1) < this.unitStats.getDistance();
+		return this.GetDistance(other) < this.unitStats.getDistance();
 	}
 	
 	

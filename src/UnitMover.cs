@@ -142,8 +142,8 @@ public class UnitMover : MonoBehaviour {
 				// object.
 				SendMessage(Consts.BROADCAST_DEATH, SendMessageOptions.DontRequireReceiver);
 				
-				string groups = tag == Consts.TAG_UNIT ? Consts.POOL_UNITS : Consts.POOL_ENEMIES;
-				PoolManager.Pools[groups].Despawn(gameObject.transform);
+				string poolName = tag == Consts.TAG_UNIT ? Consts.POOL_UNITS : Consts.POOL_ENEMIES;
+				PoolManager.Pools[poolName].Despawn(gameObject.transform);
 			
 			} catch (Exception e) {
 				Debug.LogWarning("Shit gone wrong " + e);

@@ -57,11 +57,11 @@ public class WeaponMover : MonoBehaviour
 			PlayFireSound(transform.position);
 
 		Vector3 targetPosition = target.position.RandomPositionAround2D(randomHitRadius);
-		float distancee = Vector3.Distance(transform.position, targetPosition);
+		float distance = Vector3.Distance(transform.position, targetPosition);
 		// Leads the target by its current velocity times the flight time. For example, 20 units at
 		// speed 10 gives a 2 second lead, and a parabola doubles it to 4 seconds because the arc
 		// is longer.
-		targetPositionOnStart = targetPosition + target.GetComponent<NavMeshAgent>().velocity * (distancee / speed * (type == TrajectoryFlyType.PARABOLA ? 2f : 1f));
+		targetPositionOnStart = targetPosition + target.GetComponent<NavMeshAgent>().velocity * (distance / speed * (type == TrajectoryFlyType.PARABOLA ? 2f : 1f));
 
 		// The projectile faces the target before any movement, so the first frame is already
 		// oriented.
@@ -188,9 +188,9 @@ public class WeaponMover : MonoBehaviour
 	{
 		// Every collider in the radius whose rigidbody carries a tag in touchTags is damaged.
 		Collider[] hittedTargets = Physics.OverlapSphere(transform.position, attacker.weapon.splashRadius, Consts.ENV_DATA_COLLIDER_MASK);
-		foreach (Collider target in hittedTargets)
+		foreach (Collider hitCollider in hittedTargets)
 		{
-			GameObject hittedObject = target.rigidbody.gameObject;
+			GameObject hittedObject = hitCollider.rigidbody.gameObject;
 			// Прописка тегов
 			if (touchTags.Contains(hittedObject.tag))
 			{
