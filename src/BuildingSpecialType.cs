@@ -478,7 +478,7 @@ public class BuildingSpecialType : MonoBehaviour
     private Vector3 FindPositionAround(float radius)
     {
         NavMeshHit hit;
-        if (UnityEngine.NavMesh.SamplePosition(transform.position + UnityEngine.Random.insideUnitSphere.ZeroCoordinateY() * radius,
+        if (NavMesh.SamplePosition(transform.position + UnityEngine.Random.insideUnitSphere.ZeroCoordinateY() * radius,
             out hit, radius, Consts.NAV_MESH_ROAD_LAYER_MASK | Consts.NAV_MESH_GROUND_LAYER_MASK))
         {
             return hit.position;

@@ -19,7 +19,6 @@ public class ElementReourceBlocker : MonoBehaviour
     void Update () 
     {
         // Free people are the total minus those already consumed; equality counts as affordable.
-        bool isEnabled = resourcesManager.people-resourcesManager.peopleConsumed>=stats.peopleConsumed && resourcesManager.materials>=stats.mineralsConsumed;
-        button.isEnabled=isEnabled;
+        button.isEnabled=resourcesManager.people-resourcesManager.peopleConsumed>=stats.peopleConsumed && resourcesManager.materials>=stats.mineralsConsumed;
     }
 }

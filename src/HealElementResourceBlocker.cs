@@ -29,8 +29,7 @@ public class HealElementResourceBlocker : MonoBehaviour
         value.text=""+Mathf.CeilToInt(mins);
         
         if(stats.getHealthPercent()<1f){
-   bool isEnabled = resourcesManager.materials>=mins;
-            button.isEnabled=isEnabled;
+            button.isEnabled=resourcesManager.materials>=mins;
         }else{
             button.isEnabled=false;
         }

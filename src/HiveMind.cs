@@ -22,8 +22,7 @@ public class HiveMind : MonoBehaviour
 		// The player base is always a point of interest with a weight, so the weighted branch
 		// never indexes a missing key for it.
 		this.pointsOfInterest.Add(this.playerBase);
-		var aux = new WeightHolder(this.playerBase);
-		this.pointsWeights.Add(this.playerBase, aux);
+		this.pointsWeights.Add(this.playerBase, new WeightHolder(this.playerBase));
 	}
 
 	/// <summary>
@@ -222,10 +221,9 @@ public class HiveMind : MonoBehaviour
 			// Nearest gets close to 1, farthest 0: with max 100, distance 25 gives 0.75. If every
 			// distance is 0, this divides 0 by 0 and yields NaN, which never beats maxWeight.
 			float distanceWeight = 1f - (distance / maxDistance);
-			float weightResult = this.unitPresence * Consts.HIVE_UNITS_WEIGHT +
+			return this.unitPresence * Consts.HIVE_UNITS_WEIGHT +
 					 this.specialBuildingMult * Consts.HIVE_TYPE_WEIGHT +
 					 distanceWeight * Consts.HIVE_DISTANCE_WEIGHT;
-			return weightResult;
 		}
 	}
 }

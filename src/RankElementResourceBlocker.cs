@@ -33,8 +33,7 @@ public class RankElementResourceBlocker : MonoBehaviour
         
         if(stats.rank<Consts.MAX_RANK){
             var mins = CalculateMinerals();
-            bool isEnabled = resourcesManager.materials>=mins;
-            button.isEnabled=isEnabled;
+            button.isEnabled=resourcesManager.materials>=mins;
             value.text=""+Mathf.CeilToInt(mins);
             
             SetSprite();

@@ -13,15 +13,15 @@ public class UnitBuildingInteractor : MonoBehaviour {
 	private UnitPathAdaptator unitPathAdaptator;
 	
 	void Awake () {
-		this.alliedUnit = base.gameObject.tag == Consts.TAG_UNIT;
-		this.unitPathAdaptator = base.gameObject.GetComponent<UnitPathAdaptator>();
+		this.alliedUnit = gameObject.tag == Consts.TAG_UNIT;
+		this.unitPathAdaptator = GetComponent<UnitPathAdaptator>();
 	}
 	
 	void Update ()
 	{
 		// Entry is reported only on the change from outside to inside, so each enter is matched by
 		// one leave.
-		if (!this.insideBuilding && this.closestBuilding != null && (this.unitPathAdaptator.walkingInsideBuilding))
+		if (!this.insideBuilding && this.closestBuilding != null && this.unitPathAdaptator.walkingInsideBuilding)
 		{
 			this.EnterClosestBuilding();
 		}

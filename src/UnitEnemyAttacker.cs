@@ -10,17 +10,17 @@ using UnityEngine;
 public class UnitEnemyAttacker : MonoBehaviour
 {
     private VectorSourceDestinationDrawer attackDrawer;
-    private UnityEngine.NavMeshAgent navMesh;
+    private NavMeshAgent navMesh;
     private UnitStats unitStats;
     private UnitMover unitMover;
     private WeaponVizualizer weaponVizualizer;
     private UnitEnemyDetector unitEnemyDetector;
     private float timeFromLastShot;
 
-    private UnityEngine.GameObject target;
+    private GameObject target;
 	public bool forced;
 	public bool fightingWithTarget;
-	public UnityEngine.GameObject uiStatusInCombat;
+	public GameObject uiStatusInCombat;
 
 	public bool showAttackDrawer;
 	public bool raging;
@@ -31,19 +31,19 @@ public class UnitEnemyAttacker : MonoBehaviour
 	
     private void Awake()
     {
-        navMesh = base.GetComponent<UnityEngine.NavMeshAgent>();
-        unitStats = base.GetComponent<UnitStats>();
-        unitMover = base.GetComponent<UnitMover>();
-        weaponVizualizer = base.GetComponent<WeaponVizualizer>();
-        unitEnemyDetector = base.GetComponent<UnitEnemyDetector>();
+        navMesh = GetComponent<NavMeshAgent>();
+        unitStats = GetComponent<UnitStats>();
+        unitMover = GetComponent<UnitMover>();
+        weaponVizualizer = GetComponent<WeaponVizualizer>();
+        unitEnemyDetector = GetComponent<UnitEnemyDetector>();
     }
 
-    public void Move(UnityEngine.Vector3 coordinates)
+    public void Move(Vector3 coordinates)
     {
         DropTarget();
     }
 
-    public void Attack(UnityEngine.GameObject enemy)
+    public void Attack(GameObject enemy)
     {
         ForceTarget(enemy);
     }
@@ -53,7 +53,7 @@ public class UnitEnemyAttacker : MonoBehaviour
 	    // Counts frames between searches; the search runs once the count passes the threshold plus
 	    // a random 0 to 4, so units do not all search on the same frame.
 	    seekEveryFrame++;
-	    timeFromLastShot += UnityEngine.Time.deltaTime;
+	    timeFromLastShot += Time.deltaTime;
         // Pooled targets are deactivated rather than destroyed, so an inactive target is dropped.
         if (this.target != null && !this.target.activeSelf)
         {
@@ -121,7 +121,7 @@ public class UnitEnemyAttacker : MonoBehaviour
 	    UpdateStatuses();
 	}
 
-    private void FireAtTarget(UnityEngine.GameObject target)
+    private void FireAtTarget(GameObject target)
     {
         if (this.weaponVizualizer != null)
         {
@@ -149,13 +149,12 @@ public class UnitEnemyAttacker : MonoBehaviour
         }
     }
 
-    private UnityEngine.GameObject FindTarget()
+    private GameObject FindTarget()
     {
         GameObject target = null;
         if (this.unitEnemyDetector.unitAttackingEnemies.Count() > 0)
         {
             target = this.unitEnemyDetector.unitAttackingEnemies
-                .Cast<UnityEngine.GameObject>()
                 .Where((x) => this.CanHit(x) || this.raging)
                 .OrderBy((x) => this.GetDistance(x))
                 .FirstOrDefault();
@@ -165,7 +164,6 @@ public class UnitEnemyAttacker : MonoBehaviour
         if (this.target == null && this.unitEnemyDetector.seeingEnemies.Count() > 0)
         {
             target = this.unitEnemyDetector.seeingEnemies
-                .Cast<UnityEngine.GameObject>()
                 .Where((x) => (this.CanHit(x) || this.raging) && !(this.raging && x.GetComponent<UnitEnemyDetector>().unitSpottingEnemies.Count((enemy) => enemy.GetComponent<UnitEnemyAttacker>().target == x) >= Consts.MAX_ENEMIES_PER_UNIT))
                 .OrderBy((x) => this.GetDistance(x))
                 .FirstOrDefault() ?? target;
@@ -204,7 +202,7 @@ public class UnitEnemyAttacker : MonoBehaviour
 	private void OnDeath()
 	{
 		this.DropTarget();
-	    if ((this.showAttackDrawer || Consts.DEBUG_DRAW_ALL_TARGETS))
+	    if (this.showAttackDrawer || Consts.DEBUG_DRAW_ALL_TARGETS)
 		{
 			this.attackDrawer.hide();
 		}

@@ -102,8 +102,7 @@ public class WavePointManager : MonoBehaviour
 		attrs.speed *= UnityEngine.Random.Range(0.9f, 1.1f);
 
 		// Регистрация волновых целей
-		HiveUnit hiveItem = spawned.GetComponent<HiveUnit>();
-		hiveItem.RegisterInWaveTargets();
+		hive.RegisterInWaveTargets();
 		// Понижение возможности приоритета
 		NavMeshAgent agent = spawned.GetComponent<NavMeshAgent>();
 		// The integer Range excludes 100, giving 51 to 99. Unity treats lower values as more
