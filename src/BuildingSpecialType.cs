@@ -41,8 +41,8 @@ public class BuildingSpecialType : MonoBehaviour
     public float materialsGainPm;
     public float peopleGainPm;
     
-    private float materialsGainBefore;
-    private float peopleGainBefore;
+    private float materialsGainPending;
+    private float peopleGainPending;
     private float producedToday;
     private bool canProduceToday;
 
@@ -180,18 +180,18 @@ public class BuildingSpecialType : MonoBehaviour
             // Only buildings with a nonzero per-minute rate track days and the daily cap; pure
             // score buildings skip both branches and canProduceToday stays false, so they only
             // wait.
-            bool hasFabric = peopleGainPm + materialsGainPm > 0;
+            bool hasProduction = peopleGainPm + materialsGainPm > 0;
             while (buildingCanGain())
             {
                 //new day
-                if (currentWave != wavesGenerator.currentWave && hasFabric)
+                if (currentWave != wavesGenerator.currentWave && hasProduction)
                 {
                     currentWave = wavesGenerator.currentWave;
                     producedToday = 0;
                     canProduceToday = true;
                 }
                 //can no more get resources - limit reached
-                else if (producedToday >= GetMaxGainPerDay() && canProduceToday && hasFabric) 
+                else if (producedToday >= GetMaxGainPerDay() && canProduceToday && hasProduction) 
                 {
                     hudTextProvider.Add(Localization.Get("BUILDING_DAY_LIMIT"), Color.red, 1);
                     canProduceToday = false;
@@ -285,17 +285,17 @@ public class BuildingSpecialType : MonoBehaviour
         {
             if (extractFromResources)
             {
-                materialsGainBefore += value * (Consts.DEFAULT_SPECIAL_BUILDING_GAIN_SPEED / 60f);
-                if (materialsGainBefore >= 1)
+                materialsGainPending += value * (Consts.DEFAULT_SPECIAL_BUILDING_GAIN_SPEED / 60f);
+                if (materialsGainPending >= 1)
                 {
-                    resourcesManager.materials += materialsGainBefore;
+                    resourcesManager.materials += materialsGainPending;
                     // Only tick-based gains count toward resourceLimit; one-time exploration
                     // rewards do not.
-                    resourcesGained += materialsGainBefore;
+                    resourcesGained += materialsGainPending;
                     var p = PoolManager.Pools["Particles"].Spawn(PoolManager.Pools["Particles"]
                         .prefabs["ResourceVulcanMaterial"].transform, transform.position, transform.localRotation);
                     PoolManager.Pools["Particles"].Despawn(p, p.particleSystem.duration);
-                    materialsGainBefore = 0;
+                    materialsGainPending = 0;
                 }
             }
             else
@@ -319,15 +319,15 @@ public class BuildingSpecialType : MonoBehaviour
 
             if (extractFromResources)
             {
-                peopleGainBefore += value * (Consts.DEFAULT_SPECIAL_BUILDING_GAIN_SPEED / 60f);
-                if (peopleGainBefore >= 1)
+                peopleGainPending += value * (Consts.DEFAULT_SPECIAL_BUILDING_GAIN_SPEED / 60f);
+                if (peopleGainPending >= 1)
                 {
-                    resourcesManager.people += peopleGainBefore;
-                    resourcesGained += peopleGainBefore;
+                    resourcesManager.people += peopleGainPending;
+                    resourcesGained += peopleGainPending;
                     var p = PoolManager.Pools["Particles"].Spawn(PoolManager.Pools["Particles"]
                         .prefabs["ResourceVulcanPeople"].transform, transform.position, transform.localRotation);
                     PoolManager.Pools["Particles"].Despawn(p, p.particleSystem.duration);
-                    peopleGainBefore = 0;
+                    peopleGainPending = 0;
                 }
             }
             else

@@ -114,19 +114,19 @@ public class HiveMind : MonoBehaviour
 			// Defaults to the nearest point; it is replaced only by a strictly greater weight, and
 			// maxWeight starts at 0, so when every weight is zero or negative the nearest point
 			// wins.
-			var bestPart = distances[0].Key;
+			var bestPoint = distances[0].Key;
 			foreach (var distance in distances)
 			{
 				var weight = this.pointsWeights[distance.Key];
 				float weightResult = weight.CalculateWeightForUnit(slave, maxDistance, distance.Value);
 				if (weightResult > maxWeight)
 				{
-					bestPart = distance.Key;
+					bestPoint = distance.Key;
 					maxWeight = weightResult;
 				}
 			}
 			hiveUnit.behaviour = HiveUnit.HiveBehaviour.MOVES_TO_PLACE;
-			hiveUnit.destination = bestPart.transform.position;
+			hiveUnit.destination = bestPoint.transform.position;
 		}
 		
 		hiveUnit.ContinueDeeds();

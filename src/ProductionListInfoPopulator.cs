@@ -24,9 +24,9 @@ public class ProductionListInfoPopulator : MonoBehaviour {
 
 				var stats = units[i].gameObject.GetComponent<UnitStats>();
 				slots[i].GetComponent<ElementReourceBlocker>().stats=stats;
-				var population = slots[i].GetComponent<UnitBuyInfoPopulator>();
-				population.stats=stats;
-				population.Populate();
+				var buyInfo = slots[i].GetComponent<UnitBuyInfoPopulator>();
+				buyInfo.stats=stats;
+				buyInfo.Populate();
 
 				var clickMover = slots[i].transform.FindChild("Background").GetComponent<ClickMover>();
 				clickMover.target=target;

@@ -45,22 +45,22 @@ public class SaveManager : MonoBehaviour {
         var savedBuildings = new List<SavedState.SavedBuildingState>();
         for(int i = 0; i < levelHolder.transform.childCount; i++) {
             var building = levelHolder.transform.GetChild(i);
-            var buildingState = new SavedState.SavedBuildingState();
+            var savedBuilding = new SavedState.SavedBuildingState();
             var buildingScript = building.GetComponent<BuildingState>();
             var buildingSpecielScript = building.GetComponent<BuildingSpecialType>();
             // Buildings are matched by their child index under /Level, so restoring needs the same
             // child order; every child must carry BuildingState and BuildingSpecialType.
-            buildingState.index = i;
-            buildingState.alwaysCaptured = buildingScript.alwaysCaptured;
-            buildingState.enemyCount = buildingScript.enemyCount;
-            buildingState.explored = buildingScript.explored;
-            buildingState.recruits = buildingScript.recruits;
-            buildingState.resources = buildingScript.resources;
-            buildingState.progress = buildingScript.progressNow;
-            buildingState.resourceLimit = buildingSpecielScript.resourceLimit;
-            buildingState.resourcesGained = buildingSpecielScript.resourcesGained;
-            buildingState.type = buildingSpecielScript.type;
-            savedBuildings.Add(buildingState);
+            savedBuilding.index = i;
+            savedBuilding.alwaysCaptured = buildingScript.alwaysCaptured;
+            savedBuilding.enemyCount = buildingScript.enemyCount;
+            savedBuilding.explored = buildingScript.explored;
+            savedBuilding.recruits = buildingScript.recruits;
+            savedBuilding.resources = buildingScript.resources;
+            savedBuilding.progress = buildingScript.progressNow;
+            savedBuilding.resourceLimit = buildingSpecielScript.resourceLimit;
+            savedBuilding.resourcesGained = buildingSpecielScript.resourcesGained;
+            savedBuilding.type = buildingSpecielScript.type;
+            savedBuildings.Add(savedBuilding);
         }
         state.buildings = savedBuildings;
     }
@@ -119,18 +119,18 @@ public class SaveManager : MonoBehaviour {
                 return;
             }
             var building = levelHolder.transform.GetChild(i);
-            var buildingState = state.buildings[i];
+            var savedBuilding = state.buildings[i];
             var buildingScript = building.GetComponent<BuildingState>();
             var buildingSpecielScript = building.GetComponent<BuildingSpecialType>();
-            buildingScript.alwaysCaptured = buildingState.alwaysCaptured;
-            buildingScript.enemyCount = buildingState.enemyCount;
-            buildingScript.explored = buildingState.explored;
-            buildingScript.recruits = buildingState.recruits;
-            buildingScript.resources = buildingState.resources;
-            buildingScript.progressNow = buildingState.progress;
-            buildingSpecielScript.resourceLimit = buildingState.resourceLimit;
-            buildingSpecielScript.resourcesGained = buildingState.resourcesGained;
-            buildingSpecielScript.type = buildingState.type;
+            buildingScript.alwaysCaptured = savedBuilding.alwaysCaptured;
+            buildingScript.enemyCount = savedBuilding.enemyCount;
+            buildingScript.explored = savedBuilding.explored;
+            buildingScript.recruits = savedBuilding.recruits;
+            buildingScript.resources = savedBuilding.resources;
+            buildingScript.progressNow = savedBuilding.progress;
+            buildingSpecielScript.resourceLimit = savedBuilding.resourceLimit;
+            buildingSpecielScript.resourcesGained = savedBuilding.resourcesGained;
+            buildingSpecielScript.type = savedBuilding.type;
         }
     }
 

@@ -27,7 +27,7 @@ public class UnitEnemyAttacker : MonoBehaviour
 	public bool touchUnits;
 	public bool touchEnemies;
 	public bool cantAttackWhileMoving;
-	private int seekEveryFrame;
+	private int framesSinceSeek;
 	
     private void Awake()
     {
@@ -52,7 +52,7 @@ public class UnitEnemyAttacker : MonoBehaviour
     {
 	    // Counts frames between searches; the search runs once the count passes the threshold plus
 	    // a random 0 to 4, so units do not all search on the same frame.
-	    seekEveryFrame++;
+	    framesSinceSeek++;
 	    timeFromLastShot += Time.deltaTime;
         // Pooled targets are deactivated rather than destroyed, so an inactive target is dropped.
         if (this.target != null && !this.target.activeSelf)
@@ -69,10 +69,10 @@ public class UnitEnemyAttacker : MonoBehaviour
         else if (timeFromLastShot > this.unitStats.getTime())
 		{
 			// search for target
-			if (this.target == null && !this.forced && seekEveryFrame > Consts.ENEMY_AUTOMATIC_SEARCHING_EVERY_NTH_FRAME + UnityEngine.Random.Range(0, 5))
+			if (this.target == null && !this.forced && framesSinceSeek > Consts.ENEMY_AUTOMATIC_SEARCHING_EVERY_NTH_FRAME + UnityEngine.Random.Range(0, 5))
 			{
 				SeekTarget();
-				seekEveryFrame = 0;
+				framesSinceSeek = 0;
 			}
 		    if (target != null)
 		    {
